@@ -1,0 +1,21 @@
+using System;
+using System.ServiceModel;
+
+namespace KactusDiscovery
+{
+    /// <summary>
+    /// Makes the session-bound channel to a service of the app server: valueA is the server's base
+    /// address (net.tcp://host:port/), valueB the service's name under it.
+    /// </summary>
+    public class ServiceWrapper<T>
+    {
+        public T Channel { get; private set; }
+
+        public ServiceWrapper(string valueA, string valueB)
+        {
+            Uri uri = new Uri(new Uri(valueA), valueB);
+            NetTcpBinding binding = new NetTcpBinding(SecurityMode.None);
+            Channel = new ChannelFactory<T>(binding, new EndpointAddress(uri)).CreateChannel();
+        }
+    }
+}
