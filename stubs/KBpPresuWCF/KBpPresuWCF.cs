@@ -10,6 +10,8 @@ using KBpPresuBD.ServiceReference;
 
 namespace KBpPresuWCF
 {
+    // Mono sends the message of a FaultException thrown here only with exception details on.
+    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
     public class KBpPresuWCF : IKBpPresuWCF
     {
         static readonly Dictionary<string, List<object>> Registros = new Dictionary<string, List<object>>();
@@ -24,6 +26,10 @@ namespace KBpPresuWCF
             if (value is object[] items)
             {
                 return "{" + string.Join(", ", items.Select(Format)) + "}";
+            }
+            if (value is string)
+            {
+                return "\"" + value + "\"";
             }
             return value == null ? "null" : value.ToString();
         }
