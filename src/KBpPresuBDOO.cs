@@ -215,23 +215,23 @@ namespace KBpPresuBD
         public object AS_DataRequest(string ProviderName, object Data)
         {
 
-            object[] myparams;
-            // Anything that is not DBNull is cast directly, so a value that is not an object array
-            // throws InvalidCastException. That exception reaches the general handler below and is
-            // reported as a COM error.
-            if (!(Data is System.DBNull))
-            {
-                myparams = (object[])Data;
-            }
-            else
-            {
-                myparams = new Object[1];
-                myparams[0] = "";
-
-            }
-
+            object[] myparams = null;
             try
             {
+                // Anything that is not DBNull is cast directly, so a value that is not an object array
+                // throws InvalidCastException. That exception reaches the general handler below and is
+                // reported as a COM error.
+                if (!(Data is System.DBNull))
+                {
+                    myparams = (object[])Data;
+                }
+                else
+                {
+                    myparams = new Object[1];
+                    myparams[0] = "";
+
+                }
+
                 return com.AS_DataRequest(ProviderName, myparams);
             }
             catch (FaultException e)
