@@ -168,11 +168,18 @@ namespace KBpPresuWCF
             return 0;
         }
 
-        static void Main(string[] args)
+        /// <summary>Opens the service at baseAddress + "KBpPresuWCF" over net.tcp.</summary>
+        public static ServiceHost Hospedar(string baseAddress)
         {
-            ServiceHost host = new ServiceHost(typeof(KBpPresuWCF), new Uri(args.Length > 0 ? args[0] : "net.tcp://localhost:8523/"));
+            ServiceHost host = new ServiceHost(typeof(KBpPresuWCF), new Uri(baseAddress));
             host.AddServiceEndpoint(typeof(IKBpPresuWCF), new NetTcpBinding(SecurityMode.None), "KBpPresuWCF");
             host.Open();
+            return host;
+        }
+
+        static void Main(string[] args)
+        {
+            ServiceHost host = Hospedar(args.Length > 0 ? args[0] : "net.tcp://localhost:8523/");
             Console.WriteLine("Escuchando en " + host.Description.Endpoints[0].Address);
             Thread.Sleep(Timeout.Infinite);
         }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading;
-using KBpPresuBD.ServiceReference;
 using Xunit;
 
 namespace KBpPresuBD.Tests
@@ -20,21 +19,14 @@ namespace KBpPresuBD.Tests
         public Servidor()
         {
             Console.SetOut(log);
-            Abrir();
-        }
-
-        void Abrir()
-        {
-            host = new ServiceHost(typeof(KBpPresuWCF.KBpPresuWCF), new Uri(Base));
-            host.AddServiceEndpoint(typeof(IKBpPresuWCF), new NetTcpBinding(SecurityMode.None), "KBpPresuWCF");
-            host.Open();
+            host = KBpPresuWCF.KBpPresuWCF.Hospedar(Base);
         }
 
         /// <summary>The server goes away and comes back at the same address.</summary>
         public void Reiniciar()
         {
             host.Abort();
-            Abrir();
+            host = KBpPresuWCF.KBpPresuWCF.Hospedar(Base);
         }
 
         /// <summary>The last line the service printed for the operation.</summary>
