@@ -79,9 +79,14 @@ namespace KBpPresuBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Replaces the channel without closing the old one. Every reconnect leaves the
-            // previous channel to be collected, and Dispose only ever closes the latest.
+            // The previous channel, faulted by a dropped connection or still open when the address
+            // is set again, is aborted once the new one is made; Dispose closes the latest.
+            IKBpPresuWCF anterior = com;
             com = new KactusDiscovery.ServiceWrapper<IKBpPresuWCF>(valueA, valueB).Channel;
+            if (anterior != null)
+            {
+                ((IClientChannel)anterior).Abort();
+            }
         }
 
 
