@@ -10,7 +10,7 @@ namespace KBpPresuBD
     [Guid("4FC02C2F-95E3-41D0-86B1-1BABCB444C8D")]
     public interface IKBpPresu
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStDireccion, string pStServicio);
         Int32 ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         Int32 Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
@@ -46,8 +46,8 @@ namespace KBpPresuBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_direccion;
+        string g_servicio;
 
 
         public KBpPresu()
@@ -63,7 +63,7 @@ namespace KBpPresuBD
         {
 
             //Re conecta
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_direccion, g_servicio);
             //Login de programa
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
@@ -75,14 +75,14 @@ namespace KBpPresuBD
 
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStDireccion, string pStServicio)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_direccion = pStDireccion;
+            g_servicio = pStServicio;
             // The previous channel, faulted by a dropped connection or still open when the address
             // is set again, is aborted once the new one is made; Dispose closes the latest.
             IKBpPresuWCF anterior = com;
-            com = new KactusDiscovery.ServiceWrapper<IKBpPresuWCF>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<IKBpPresuWCF>(pStDireccion, pStServicio).Channel;
             if (anterior != null)
             {
                 ((IClientChannel)anterior).Abort();
