@@ -82,7 +82,7 @@ namespace KBpPresuBD
             // The previous channel, faulted by a dropped connection or still open when the address
             // is set again, is aborted once the new one is made; Dispose closes the latest.
             IKBpPresuWCF anterior = com;
-            com = new KactusDiscovery.ServiceWrapper<IKBpPresuWCF>(pStDireccion, pStServicio).Channel;
+            com = new ServiceWrapper<IKBpPresuWCF>(pStDireccion, pStServicio).Channel;
             if (anterior != null)
             {
                 ((IClientChannel)anterior).Abort();
@@ -551,9 +551,7 @@ namespace KBpPresuBD
             try
             {
                 object[] myparams = (object[])pDataIN;
-                int myresult = com.GenerarRMT(myparams);
-
-                return myresult;
+                return com.GenerarRMT(myparams);
 
             }
             catch (FaultException e)
